@@ -16,7 +16,7 @@ namespace GoogleTranslate
         /// </summary>
         public string Translate(string SrcText, string LangType, ref int err)
         {
-            string URL = "https://translation.googleapis.com/v3/projects/your-project-id:translateText";
+            string URL = Environment.GetEnvironmentVariable("TRANSLATE_URL") ?? "https://translation.googleapis.com/v3/projects/your-project-id:translateText";
 
             System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo();
             System.Diagnostics.Process process = new System.Diagnostics.Process();
