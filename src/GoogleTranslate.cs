@@ -60,7 +60,7 @@ namespace GoogleTranslate
             HttpWQ.ContentLength = arraytosend.Length;
             try
             {
-                Stream streamtoget = HttpWQ.GetRequestStream(); streamtoget.Write(arraytosend, 0, arraytosend.Length); streamtoget.Close();
+                using Stream streamtoget = HttpWQ.GetRequestStream(); streamtoget.Write(arraytosend, 0, arraytosend.Length); streamtoget.Close();
             }
             catch { err = 2; return "Exception"; }
             try
@@ -78,7 +78,7 @@ namespace GoogleTranslate
             }
             catch (WebException e)
             {
-                HttpWebResponse errorResponse = e.Response as HttpWebResponse;
+                using HttpWebResponse errorResponse = e.Response as HttpWebResponse;
                 // GetResponse throws WebException for error statuses, so 429 is recognised here
                 // rather than from StatusCode above.
                 if (errorResponse != null && errorResponse.StatusCode == (HttpStatusCode)429)
