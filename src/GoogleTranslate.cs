@@ -81,7 +81,7 @@ namespace GoogleTranslate
                 using HttpWebResponse errorResponse = e.Response as HttpWebResponse;
                 // GetResponse throws WebException for error statuses, so 429 is recognised here
                 // rather than from StatusCode above.
-                if (errorResponse != null && errorResponse.StatusCode == (HttpStatusCode)429)
+                if (errorResponse != null && errorResponse.StatusCode == HttpStatusCode.TooManyRequests)
                 {
                     err = 1;
                 }
