@@ -42,10 +42,10 @@ namespace GoogleTranslate
             process.WaitForExit();
             process.Close();
 
-            HttpWebRequest HttpWQ = (HttpWebRequest)WebRequest.Create(URL);
-            HttpWQ.Headers.Add("Authorization", "Bearer " + AccessToken);
-            HttpWQ.ContentType = "application/json; charset=utf-8";
-            HttpWQ.Method = "POST";
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URL);
+            request.Headers.Add("Authorization", "Bearer " + AccessToken);
+            request.ContentType = "application/json; charset=utf-8";
+            request.Method = "POST";
 
             // The target language is always Korean; only the source language comes from LangType.
             string value = "{\n\t\"sourceLanguageCode\": \"" + LangType + "\",\n" +
@@ -57,15 +57,15 @@ namespace GoogleTranslate
             value += "],\n\t\"mimeType\": \"text/Plain\"\n}";
 
             Byte[] arraytosend = Encoding.UTF8.GetBytes(value);
-            HttpWQ.ContentLength = arraytosend.Length;
+            request.ContentLength = arraytosend.Length;
             try
             {
-                using Stream streamtoget = HttpWQ.GetRequestStream(); streamtoget.Write(arraytosend, 0, arraytosend.Length); streamtoget.Close();
+                using Stream streamtosend = request.GetRequestStream(); streamtosend.Write(arraytosend, 0, arraytosend.Length); streamtosend.Close();
             }
             catch { err = 2; return "Exception"; }
             try
             {
-                HttpWebResponse response = (HttpWebResponse)HttpWQ.GetResponse();
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 if (response.StatusCode == HttpStatusCode.BadRequest ||
                     response.StatusCode == HttpStatusCode.InternalServerError)
                 {
